@@ -1,0 +1,156 @@
+using System;
+using System.Collections;
+using System.Collections.Specialized;
+using System.Windows;
+using System.Windows.Interactivity;
+using Telerik.Windows.Controls;
+
+namespace Jalbebex.Common.WPF.TelerikExtensions.Behaviors
+{
+    public class GridViewMultipleSelectionBehavior : Behavior<RadGridView>
+    {
+        /// <summary>
+        /// While one side is being updated, changes coming from the other side are ignored, so
+        /// selection updates do not bounce back and forth.
+        /// </summary>
+        private bool _blockEvents = false;
+        public static readonly DependencyProperty SelectedItemsProperty =
+            DependencyProperty.Register("SelectedItems", typeof(INotifyCollectionChanged), typeof(GridViewMultipleSelectionBehavior),
+                                new PropertyMetadata(null, OnSelectedItemsPropertyChanged));
+
+        public INotifyCollectionChanged SelectedItems
+        {
+            get => (INotifyCollectionChanged)GetValue(SelectedItemsProperty);
+            set => SetValue(SelectedItemsProperty, value);
+        }
+
+        static void OnSelectedItemsPropertyChanged(DependencyObject Target, DependencyPropertyChangedEventArgs args)
+        {
+            INotifyCollectionChanged oldCollection = args.OldValue as INotifyCollectionChanged;
+            if (oldCollection != null)
+            {
+                oldCollection.CollectionChanged -= ((GridViewMultipleSelectionBehavior)Target).ContextSelectedItems_CollectionChanged;
+            }
+
+            INotifyCollectionChanged newCollection = args.NewValue as INotifyCollectionChanged;
+            GridViewMultipleSelectionBehavior behaviour = ((GridViewMultipleSelectionBehavior)Target);
+            behaviour._blockEvents = false;
+            if (newCollection != null)
+            {
+                newCollection.CollectionChanged += ((GridViewMultipleSelectionBehavior)Target).ContextSelectedItems_CollectionChanged;
+                try
+                {
+                    behaviour._blockEvents = true;
+                    if (behaviour.AssociatedObject != null)
+                    {
+                        // The items in the new view model collection are added to the grid's
+                        // selection. Items already selected in the grid stay selected.
+                        behaviour.MergeLists((IList)newCollection, behaviour.AssociatedObject.SelectedItems, (IList)newCollection, null);
+                    }
+                }
+                finally
+                {
+                    behaviour._blockEvents = false;
+                }
+            }
+            else if (behaviour.AssociatedObject != null)
+            {
+                // A null collection clears the grid's selection.
+                behaviour.AssociatedObject.SelectedItems.Clear();
+            }
+        }
+
+        protected override void OnAttached()
+        {
+            base.OnAttached();
+            this.AssociatedObject.SelectionChanged += AssociatedObject_SelectionChanged;
+            this.AssociatedObject.DataContextChanged += AssociatedObject_DataContextChanged;
+        }
+
+        private void AssociatedObject_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            // After a DataContext change, grid selection events stay ignored until SelectedItems
+            // is assigned again, which resets the flag.
+            _blockEvents = true;
+        }
+
+        void AssociatedObject_SelectionChanged(object sender, SelectionChangeEventArgs e)
+        {
+            if (_blockEvents)
+            {
+                return;
+            }
+            try
+            {
+                _blockEvents = true;
+                MergeLists(this.AssociatedObject.SelectedItems, this.SelectedItems as IList, e.AddedItems, e.RemovedItems);
+            }
+            finally
+            {
+                _blockEvents = false;
+            }
+            // The handler is called after the merge, so it sees the view model list already
+            // updated.
+            if (this.AssociatedObject.DataContext is IMultipleSelectionBehaviorEditCompleteHandler)
+            {
+                (this.AssociatedObject.DataContext as IMultipleSelectionBehaviorEditCompleteHandler).OnEditComplete(
+                                                        this.SelectedItems as IList, e.AddedItems, e.RemovedItems);
+            }
+        }
+
+        void ContextSelectedItems_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (_blockEvents)
+            {
+                return;
+            }
+
+            try
+            {
+                _blockEvents = true;
+                // Reset carries no item lists, so the grid's selection is cleared completely.
+                if (e.Action == NotifyCollectionChangedAction.Reset)
+                {
+                    this.AssociatedObject.SelectedItems.Clear();
+                    return;
+                }
+
+                MergeLists(this.SelectedItems as IList, this.AssociatedObject.SelectedItems, e.NewItems, e.OldItems);
+            }
+            finally
+            {
+                _blockEvents = false;
+            }
+        }
+        /// <summary>
+        /// Removals are applied before additions. Additions skip items that are already present, so
+        /// no duplicates appear. A null source or target makes the call do nothing.
+        /// </summary>
+        void MergeLists(IList source, IList target, IList addedItems, IList removedItems)
+        {
+            if (source == null || target == null)
+            {
+                return;
+            }
+
+            if (removedItems != null)
+            {
+                foreach (var item in removedItems)
+                {
+                    target.Remove(item);
+                }
+            }
+
+            if (addedItems != null)
+            {
+                foreach (var item in addedItems)
+                {
+                    if (!target.Contains(item))
+                    {
+                        target.Add(item);
+                    }
+                }
+            }
+        }
+    }
+}
