@@ -48,7 +48,7 @@ namespace Jalbebex.Common.WPF.Controls
             return (string) obj.GetValue(TextProperty);
         }
 
-        private static void HighlightTextAsync(UIElement parent, string pattern, Brush color)
+        internal static void HighlightTextAsync(UIElement parent, string pattern, Brush color)
         {
             lock (typeof (TextHighlighter))
             {

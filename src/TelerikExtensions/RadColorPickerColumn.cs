@@ -4,6 +4,7 @@ using System.Windows.Media;
 using System.Windows.Data;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
+using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
 
 namespace Jalbebex.Common.WPF.TelerikExtensions
 {

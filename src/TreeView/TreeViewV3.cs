@@ -10,6 +10,7 @@ using System.Windows.Controls;
 using System.ComponentModel;
 using Jalbebex.Common.Mvvm.ViewModels;
 using Jalbebex.SimpleLocalizer;
+using Jalbebex.Common.WPF.Controls;
 
 namespace Jalbebex.Common.WPF.TreeView
 {

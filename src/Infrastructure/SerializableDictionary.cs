@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace Jalbebex.Common.Infrastructure
+{
+    /// <summary>
+    /// A dictionary that settings storages can serialize.
+    /// </summary>
+    [Serializable]
+    public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>
+    {
+        public SerializableDictionary()
+        {
+        }
+
+        protected SerializableDictionary(SerializationInfo info, StreamingContext context) : base(info, context)
+        {
+        }
+    }
+}
