@@ -107,6 +107,8 @@ namespace Jalbebex.Common.WPF.DropDownSubsetSelector
 
             if (brd != null)
                 brd.MouseUp += brd_PreviewMouseDown;
+            if (txt != null)
+                txt.PreviewMouseDown += txt_PreviewMouseDown;
 
             // Later IsReadOnly changes are handled by IsReadOnlyPropertyChanged.
             if (btn != null && IsReadOnly)

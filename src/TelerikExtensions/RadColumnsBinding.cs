@@ -41,7 +41,7 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
                 var oldNotify = e.OldValue as ObservableCollection<ColumnDefinition>;
                 if (oldNotify != null)
                 {
-                    oldNotify.CollectionChanged -= collection_CollectionChanged;
+                    oldNotify.CollectionChanged -= (NotifyCollectionChangedEventHandler)o.GetValue(CollectionHandlerProperty);
                 }
             }
             if (e.NewValue == null)
@@ -49,7 +49,10 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
             var notify = e.NewValue as ObservableCollection<ColumnDefinition>;
             if (notify == null)
                 return;
-            notify.CollectionChanged += collection_CollectionChanged;
+            // The handler passes this grid on as the sender, so later changes reach it.
+            NotifyCollectionChangedEventHandler handler = (sender, args) => collection_CollectionChanged(o, args);
+            o.SetValue(CollectionHandlerProperty, handler);
+            notify.CollectionChanged += handler;
             foreach (var columnDefinition in notify)
             {
                 // Header resources are looked up in the grid's own Resources.
@@ -57,6 +60,9 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
                 gdc.Columns.Add(col);
             }
         }
+
+        private static readonly DependencyProperty CollectionHandlerProperty =
+            DependencyProperty.RegisterAttached("CollectionHandler", typeof(NotifyCollectionChangedEventHandler), typeof(RadColumnsBinding));
 
         private static void collection_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {

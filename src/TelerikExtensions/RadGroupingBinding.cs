@@ -43,7 +43,7 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
                 {
                     // Unsubscribing from the old collection stops its later changes from reaching
                     // this grid.
-                    oldNotify.CollectionChanged -= collection_CollectionChanged;
+                    oldNotify.CollectionChanged -= (NotifyCollectionChangedEventHandler)o.GetValue(CollectionHandlerProperty);
                 }
             }
             if (e.NewValue == null)
@@ -51,12 +51,18 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
             var notify = e.NewValue as ObservableCollection<GroupDefinition>;
             if (notify == null)
                 return;
-            notify.CollectionChanged += collection_CollectionChanged;
+            // The handler passes this grid on as the sender, so later changes reach it.
+            NotifyCollectionChangedEventHandler handler = (sender, args) => collection_CollectionChanged(o, args);
+            o.SetValue(CollectionHandlerProperty, handler);
+            notify.CollectionChanged += handler;
             foreach (var columnDefinition in notify)
             {
                 gdc.GroupDescriptors.Add(BuildGroupDescriptor(columnDefinition));
             }
         }
+
+        private static readonly DependencyProperty CollectionHandlerProperty =
+            DependencyProperty.RegisterAttached("CollectionHandler", typeof(NotifyCollectionChangedEventHandler), typeof(RadGroupingBinding));
 
         /// <summary>
         /// Only Add and Remove are handled. Replace, Move and Reset change no descriptors.

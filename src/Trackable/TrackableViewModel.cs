@@ -28,15 +28,14 @@ namespace Jalbebex.Common.WPF.Trackable
 
             UpdateModel(new TrackableManager());
 
-            // Counts change notifications since the last retrack; the setter raises no property
-            // change, so a binding to Total shows a stale value.
+            // Counts change notifications since the last retrack.
             Model.TrackingsChanged += (sender, args) => Total++;
         }
 
         public int Total
         {
             get { return _total; }
-            set { _total = value; }
+            set { _total = value; OnPropertyChanged(); }
         }
 
         public ObservableCollection<TrackingInfo> Items

@@ -63,6 +63,7 @@ namespace Jalbebex.Common.WPF.TelerikExtensions.Behaviors
             AssociatedObject.SearchTextChanged += AssociatedObject_SearchTextChanged;
             AssociatedObject.KeyDown += AssociatedObject_KeyDown;
             AssociatedObject.SelectionChanged += AssociatedObject_SelectionChanged;
+            AssociatedObject.GotFocus += AssociatedObject_GotFocus;
             // Each attach creates a new timer; it runs on the dispatcher, so the tick and the
             // search it starts stay on the UI thread.
             _timer = new DispatcherTimer();
@@ -105,6 +106,7 @@ namespace Jalbebex.Common.WPF.TelerikExtensions.Behaviors
             ((RadAutoCompleteBox)AssociatedObject).SearchTextChanged -= AssociatedObject_SearchTextChanged;
             AssociatedObject.KeyDown -= AssociatedObject_KeyDown;
             AssociatedObject.SelectionChanged -= AssociatedObject_SelectionChanged;
+            AssociatedObject.GotFocus -= AssociatedObject_GotFocus;
             _timer.Stop();
 
         }
