@@ -14,8 +14,9 @@ namespace Telerik.Windows.Controls.GridView
 
     /// <summary>
     /// The grid's data part: columns, grouping, the current cell and its items, each in a
-    /// GridViewRow container.
+    /// GridViewRow container. Columns are its XAML content, as Items is hidden by the grid's own.
     /// </summary>
+    [System.Windows.Markup.ContentProperty("Columns")]
     public class GridViewDataControl : BaseItemsControl
     {
         private GridViewCell _currentCell;
