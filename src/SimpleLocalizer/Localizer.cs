@@ -7,11 +7,15 @@ namespace Jalbebex.SimpleLocalizer
     /// </summary>
     public static class Localizer
     {
-        private static readonly ResourceManager Resources =
-            new ResourceManager("Jalbebex.Common.WPF.SimpleLocalizer.Strings", typeof(Localizer).Assembly);
+        /// <summary>
+        /// Read as a ResourceSet rather than through a ResourceManager, which reads the assembly's
+        /// attributes and so needs WPF's assembly loaded (ThemeInfo) even where WPF does not run.
+        /// </summary>
+        private static readonly ResourceSet Resources = new ResourceSet(
+            typeof(Localizer).Assembly.GetManifestResourceStream("Jalbebex.Common.WPF.SimpleLocalizer.Strings.resources"));
 
         /// <summary>
-        /// The localized text of the key, or the key itself when there is none.
+        /// The text of the key, or the key itself when there is none.
         /// </summary>
         public static string Loc(this string key)
         {
