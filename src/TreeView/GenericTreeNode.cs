@@ -109,12 +109,24 @@ namespace Jalbebex.Common.WPF.TreeView
             if (this.Parent != null)
             {
                 if (updateParent && this.areParentsCheckedRecursively)
-                    this.Parent.SetIsChecked(this.Parent.Children.All(c => c.IsChecked == true) ? true : this.Parent.Children.All(c => c.IsChecked == false) ? false : (bool?)null, true);
+                    this.Parent.SetIsChecked(this.Parent.ChildrenCheckState(), true);
                 if (value == true && this.expandParentOnCheck)
                     this.Parent.IsExpanded = true;
             }
 
             this.OnPropertyChanged("IsChecked");
+        }
+
+        /// <summary>
+        /// True when all children are checked, false when none is checked or undecided, else null.
+        /// </summary>
+        private bool? ChildrenCheckState()
+        {
+            if (this.Children.All(c => c.IsChecked == true))
+                return true;
+            if (this.Children.All(c => c.IsChecked == false))
+                return false;
+            return null;
         }
 
         private void Payload_PropertyChanged(object sender, PropertyChangedEventArgs e)
