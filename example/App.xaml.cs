@@ -12,7 +12,7 @@ namespace Jalbebex.Common.WPF.Example
             base.OnStartup(e);
 
             // F1 opens the help page configured in App.config for the focused view model.
-            HelpProvider.Initialize();
+            HelpProvider.Initialize(c => c.IgnoreRootContext = false);
 
             // The grid behaviours take their settings storage from the service locator.
             var locator = new ExampleServiceLocator();

@@ -19,7 +19,7 @@ namespace Jalbebex.Common.Mvvm
         public bool IsResizable { get; set; }
         public bool IsSorteable { get; set; }
         public bool IsVisible { get; set; }
-        public double MaxWidth { get; set; }
+        public double MaxWidth { get; set; } = double.PositiveInfinity;
         public string CellTemplateName { get; set; }
         public string CellEditTemplateName { get; set; }
         public object Tag { get; set; }

@@ -45,8 +45,10 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
         public static void PersistColumnsVisibilityIfNeeded(RadGridView gridView)
         {
             var storageKey = GetColumnsVisibilityStorageKey(gridView);
+            if (string.IsNullOrEmpty(storageKey))
+                return;
             var storage = GetStorage();
-            if (string.IsNullOrEmpty(storageKey) || storage == null)
+            if (storage == null)
                 return;
 
             var columnsVisibility = new SerializableDictionary<string, bool>();

@@ -20,6 +20,11 @@ namespace Jalbebex.Common.WPF.TreeView
         private bool isInitiallySelected;
         private bool autoTrackName;
 
+        public GenericTreeNode()
+        {
+            this.Children = new ObservableCollection<GenericTreeNode>();
+        }
+
         public GenericTreeNode(object payload, GenericTreeNode parent, bool areParentsCheckedRecursively, bool areChildrenCheckedRecursively, bool expandParentOnCheck)
         {
             this.Payload = payload;
@@ -30,7 +35,7 @@ namespace Jalbebex.Common.WPF.TreeView
             this.Children = new ObservableCollection<GenericTreeNode>();
         }
 
-        public object Payload { get; }
+        public object Payload { get; set; }
 
         public GenericTreeNode Parent { get; }
 
@@ -80,6 +85,11 @@ namespace Jalbebex.Common.WPF.TreeView
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
+
+        public override string ToString()
+        {
+            return this.Name;
+        }
 
         /// <summary>
         /// ITreeNode.Name, then IHasDisplayName.DisplayName, then ToString().
