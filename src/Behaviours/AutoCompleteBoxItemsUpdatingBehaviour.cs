@@ -24,7 +24,7 @@ namespace Jalbebex.Common.WPF.Behaviours
         /// <summary>
         /// ResetSubscriptions removes every earlier Populated handler, including those of other
         /// boxes sharing the view model, so this behaviour becomes the only subscriber. Delay and
-        /// prefix length are copied only if the behaviour is already attached.
+        /// prefix length are copied here if the behaviour is already attached, else on attaching.
         /// </summary>
         private static void OnAutoCompleteBoxItemsViewModelChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -73,12 +73,24 @@ namespace Jalbebex.Common.WPF.Behaviours
         {
             base.OnAttached();
             AssociatedObject.Populating += AssociatedObjectOnPopulating;
+            if (Populator != null)
+            {
+                // Subscribed once, also when attached again after a detach.
+                Populator.Populated -= AutoCompleteBoxItemsViewModel_Populated;
+                Populator.Populated += AutoCompleteBoxItemsViewModel_Populated;
+                AssociatedObject.MinimumPopulateDelay = Populator.MinPopulateDelay;
+                AssociatedObject.MinimumPrefixLength = Populator.MinLettersToSearch;
+            }
         }
 
         protected override void OnDetaching()
         {
             base.OnDetaching();
             AssociatedObject.Populating -= AssociatedObjectOnPopulating;
+            if (Populator != null)
+            {
+                Populator.Populated -= AutoCompleteBoxItemsViewModel_Populated;
+            }
         }
 
         /// <summary>

@@ -25,6 +25,15 @@ namespace Jalbebex.Common.WPF.Behaviours
             }
         }
 
+        protected override void OnDetaching()
+        {
+            base.OnDetaching();
+            if (AssociatedObject.PlacementTarget != null)
+            {
+                AssociatedObject.PlacementTarget.LayoutUpdated -= OnPopupTargetLayoutUpdated;
+            }
+        }
+
         private void OnPopupTargetLayoutUpdated(object sender, EventArgs e)
         {
             if (AssociatedObject.IsOpen)

@@ -34,8 +34,8 @@ namespace Jalbebex.Common.WPF.Behaviours
 
         protected override void OnRender(DrawingContext drawingContext)
         {
-            // Sized from DesiredSize rather than RenderSize and drawn from the element's origin.
-            var renderSize = new Rect(AdornedElement.DesiredSize);
+            // Sized from RenderSize, the element's arranged size, and drawn from its origin.
+            var renderSize = new Rect(AdornedElement.RenderSize);
             var fill = new SolidColorBrush(Colors.CornflowerBlue) {Opacity = 0.3};
             var stroke = new Pen(new SolidColorBrush(Colors.CornflowerBlue) {Opacity = 0.8}, 2);
             drawingContext.DrawRectangle(fill, stroke, renderSize);

@@ -39,6 +39,8 @@ namespace Jalbebex.Common.WPF.Behaviours
                 {
                     data.SetData(item.GetType(), item);
                     DragDrop.DoDragDrop(AssociatedObject, data, DragDropEffects.Move);
+                    // The drag took the button release, so it is not seen by the handler above.
+                    IsMousePressed = false;
                 }
             }
         }

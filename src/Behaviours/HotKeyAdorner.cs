@@ -54,8 +54,9 @@ namespace Jalbebex.Common.WPF.Behaviours
         protected override void OnRender(DrawingContext drawingContext)
         {
             var hotKeyStr = _hotKey.ToString();
-            // Digit keys are named D0 to D9, so "D5" is shown as "5". A lone "D" is kept.
-            if (hotKeyStr.Length > 1 && hotKeyStr[0] == 'D')
+            // Digit keys are named D0 to D9, so "D5" is shown as "5". Other names, such as "Down"
+            // or "D", are kept.
+            if (_hotKey >= Key.D0 && _hotKey <= Key.D9)
                 hotKeyStr = hotKeyStr.TrimStart(new[] {'D'});
             var (hotKeyStrPoint, backgroundPoint, hotKeyStrSize) = GetPoints(hotKeyStr.Length);
             // Badge size is 20 plus the text width across and 17 high (1*2 + 12 + 3). For "F5": 20

@@ -142,8 +142,8 @@ namespace Jalbebex.Common.WPF.Controls
         }
 
         /// <summary>
-        /// Base logical children plus the Footer, so the footer is walked as part of this control's
-        /// logical tree.
+        /// Base logical children plus the Footer and the TopPanel, so both are walked as part of
+        /// this control's logical tree.
         /// </summary>
         protected override IEnumerator LogicalChildren
         {
@@ -159,6 +159,8 @@ namespace Jalbebex.Common.WPF.Controls
                 }
                 if (Footer != null)
                     yield return Footer;
+                if (TopPanel != null)
+                    yield return TopPanel;
             }
         }
 

@@ -89,11 +89,11 @@ namespace Jalbebex.Common.WPF.Controls
                     var startIndex = 0;
                     var endIndex = 0;
                     textBlock.Inlines.Clear();
-                    // Matching is case-insensitive in the current culture and resumes after each
-                    // match, so matches never overlap. For example, "ana" in "Banana" gives "B",
-                    // [ana], "na".
+                    // Matching ignores case, ordinally, so a match is exactly as long as the
+                    // pattern, and resumes after each match, so matches never overlap. For example,
+                    // "ana" in "Banana" gives "B", [ana], "na".
                     while ((endIndex = str.IndexOf(pattern, (startIndex),
-                        System.StringComparison.CurrentCultureIgnoreCase)) >= 0)
+                        System.StringComparison.OrdinalIgnoreCase)) >= 0)
                     {
                         textBlock.Inlines.Add(str.Substring(startIndex, endIndex - startIndex));
                         var run = new Run();

@@ -36,16 +36,9 @@ namespace Jalbebex.Common.WPF.DropDownSubsetSelector
         static DropDownSubsetSelectorBase()
         {
             DefaultStyleKeyProperty.OverrideMetadata(typeof(DropDownSubsetSelectorBase), new FrameworkPropertyMetadata(typeof(DropDownSubsetSelectorBase)));
-        }
 
-        public bool AllowMultipleSelection { get; set; }
-
-        public DropDownSubsetSelectorBase()
-        {
-            AllowMultipleSelection = true;
-
-            // Registered with handledEventsToo so that mouse-downs already handled by children
-            // still reach this handler.
+            // Registered once for the class, with handledEventsToo so that mouse-downs already
+            // handled by children still reach this handler.
             EventManager.RegisterClassHandler(
                 typeof(DropDownSubsetSelectorBase),
                 Mouse.MouseDownEvent,
@@ -55,6 +48,13 @@ namespace Jalbebex.Common.WPF.DropDownSubsetSelector
                 typeof(DropDownSubsetSelectorBase),
                 Mouse.LostMouseCaptureEvent,
                 new MouseEventHandler(OnLostMouseCapture));
+        }
+
+        public bool AllowMultipleSelection { get; set; }
+
+        public DropDownSubsetSelectorBase()
+        {
+            AllowMultipleSelection = true;
         }
 
         public bool AreChildrenCheckedRecursively { get; set; }
@@ -338,6 +338,9 @@ namespace Jalbebex.Common.WPF.DropDownSubsetSelector
         /// </summary>
         private void ApplyPayloadsString()
         {
+            // The selection changes made here do not write the payload string back while it is
+            // being read.
+            isApplyingPayloadsString = true;
             SelectedItems.Clear();
             if (ItemsSource != null)
             {
@@ -347,8 +350,11 @@ namespace Jalbebex.Common.WPF.DropDownSubsetSelector
                     SelectedItems.Add(uiItem);
                 }
             }
+            isApplyingPayloadsString = false;
             UpdateSelectedItemsText();
         }
+
+        private bool isApplyingPayloadsString;
 
         #endregion
 
@@ -479,7 +485,7 @@ namespace Jalbebex.Common.WPF.DropDownSubsetSelector
                 IsPopupOpen = false;
             }
 
-            if (IsManuallyInitializedItemsSource)
+            if (IsManuallyInitializedItemsSource && !isApplyingPayloadsString)
             {
                 UpdateSelectedPayloadsString();
             }
@@ -521,7 +527,9 @@ namespace Jalbebex.Common.WPF.DropDownSubsetSelector
             IList localSelectedItems = null;
             bool localAreCheckedRecursively = false;
 
-            this.Dispatcher.Invoke(new Action(() => { localSelectedItems = SelectedItems; }));
+            // A copy taken on the UI thread, so the selection can change while it is enumerated
+            // here.
+            this.Dispatcher.Invoke(new Action(() => { localSelectedItems = SelectedItems?.Cast<object>().ToList(); }));
             this.Dispatcher.Invoke(new Action(() => { localAreCheckedRecursively = AreChildrenCheckedRecursively || AreParentsCheckedRecursively; }));
 
             if (localAreCheckedRecursively)
@@ -549,10 +557,18 @@ namespace Jalbebex.Common.WPF.DropDownSubsetSelector
                 this.Dispatcher.BeginInvoke(new Action(() => { txt.Text = newText; }));
             }
 
-            this.Dispatcher.BeginInvoke(new Action(() => { Text = newText; }));
-            // Cleared after the UI writes are queued, not after they run. A request arriving now
-            // starts a new worker.
-            isTextUpdating = false;
+            // Cleared on the UI thread, where requests arrive, after the text is written. A request
+            // that came while this worker ran starts a new one.
+            this.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                Text = newText;
+                isTextUpdating = false;
+                if (needToRestartTextUpdating)
+                {
+                    needToRestartTextUpdating = false;
+                    UpdateSelectedItemsText();
+                }
+            }));
         }
 
         /// <summary>

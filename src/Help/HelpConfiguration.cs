@@ -35,10 +35,10 @@ namespace Jalbebex.Common.WPF.Help
         public string FormatUrl(string url)
         {
             // Settings are read from configuration on each call. With RootUrl "docs/" and url
-            // "/a/b" the result is "docs/a/b".
+            // "/a/b" the result is "docs/a/b"; a null url gives the root, "docs/".
             if (!string.IsNullOrEmpty(RootUrl))
             {
-                url = RootUrl.TrimEnd('/') + "/" + url.TrimStart('/');
+                url = RootUrl.TrimEnd('/') + "/" + url?.TrimStart('/');
             }
 
             if (!string.IsNullOrEmpty(UtmSource))

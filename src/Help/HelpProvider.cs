@@ -78,8 +78,12 @@ namespace Jalbebex.Common.WPF.Help
                     }
                 }
 
-                // The walk goes up the visual tree, so the path is built innermost first.
-                executedSourceDataContext = VisualTreeHelper.GetParent(executedSourceDataContext);
+                // The walk goes up the visual tree, so the path is built innermost first. A content
+                // element, such as a Hyperlink in text, has no visual parent and goes up its
+                // logical tree.
+                executedSourceDataContext = executedSourceDataContext is Visual || executedSourceDataContext is System.Windows.Media.Media3D.Visual3D
+                    ? VisualTreeHelper.GetParent(executedSourceDataContext)
+                    : LogicalTreeHelper.GetParent(executedSourceDataContext);
             }
 
             // The last entry is the outermost context, and it is dropped before the list is

@@ -76,10 +76,13 @@ namespace Jalbebex.Common.WPF.Navigation
         /// <param name="newNavigationContext">Новый контекст встигации</param>
         public void Initialize(INavigationContext newNavigationContext)
         {
-            // Without an anchor there is nothing to listen for, and the new context is not stored
-            // either.
+            // Without an anchor there is nothing to listen for; the context is kept for when the
+            // anchor is set.
             if (string.IsNullOrEmpty(_anchorName))
+            {
+                _navigationContext = newNavigationContext;
                 return;
+            }
 
             // Unsubscribe from the old context first, so a navigator never listens on two
             // aggregators or twice on one.

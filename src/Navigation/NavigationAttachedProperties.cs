@@ -142,6 +142,8 @@ namespace Jalbebex.Common.WPF.Navigation
             if (navigator == null)
             {
                 navigator = new AnchorNavigator(d);
+                // A context inherited before the anchor was set is handed over too.
+                navigator.Initialize(d.GetValue(NavigationContext) as INavigationContext);
                 // Storing the navigator on the element is what keeps it alive, since the event
                 // subscription refers to it only weakly.
                 SetAnchorNavigator(d, navigator);

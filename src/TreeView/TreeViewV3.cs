@@ -61,7 +61,9 @@ namespace Jalbebex.Common.WPF.TreeView
 
         public TreeViewV3()
         {
-            this.SelectedItems.Clear();
+            // Each tree gets its own list; the property's default list would be shared by all
+            // trees.
+            this.SetCurrentValue(SelectedItemsProperty, new ArrayList(20));
             this.SelectedItemChanged += new System.Windows.RoutedPropertyChangedEventHandler<object>(TreeViewV3_SelectedItemChanged);
         }
 
@@ -297,6 +299,13 @@ namespace Jalbebex.Common.WPF.TreeView
         private static void OnSelectedItemsChanged(DependencyObject element, DependencyPropertyChangedEventArgs args)
         {
             TreeViewV3 tree = element as TreeViewV3;
+            // A null list, such as a view model property not yet filled, is replaced by an empty
+            // one, so checks still have a list to go to.
+            if (args.NewValue == null)
+            {
+                tree.SetCurrentValue(SelectedItemsProperty, new ArrayList(20));
+            }
+
             // A new list starts a new selection, so the first matching node is marked as initially
             // selected again.
             tree.wasInitialSelectionDone = false;
@@ -521,8 +530,13 @@ namespace Jalbebex.Common.WPF.TreeView
         /// </summary>
         public void FilterItems()
         {
-            if (filteringWorker != null && filteringWorker.ThreadState == ThreadState.Running) {
+            if (filteringWorker != null && filteringWorker.IsAlive) {
                 filteringWorker.Abort();
+            }
+
+            // Before the first ItemsSource there are no nodes; building them applies the pattern.
+            if (this.rootNodes == null) {
+                return;
             }
 
             // Start filtering Worker
@@ -546,6 +560,8 @@ namespace Jalbebex.Common.WPF.TreeView
             this.rootNodes = new ObservableCollection<GenericTreeNode>();
             this.allNodes = new List<GenericTreeNode>();
             this.originalData = data;
+            // The rebuilt nodes are new, so the initial selection is marked again.
+            this.wasInitialSelectionDone = false;
 
             if (data != null && data is IEnumerable)
             {

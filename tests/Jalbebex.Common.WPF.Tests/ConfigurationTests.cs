@@ -14,6 +14,8 @@ namespace Jalbebex.Common.WPF.Tests
 
             Assert.Equal("http://localhost/help/a/b?utm_source=tests", configuration.FormatUrl("/a/b"));
             Assert.Equal("http://localhost/help/p?x=1&utm_source=tests", configuration.FormatUrl("p?x=1"));
+            // No Help:UnresolvedUrl is set here, so F1 with no matching link opens the root.
+            Assert.Equal("http://localhost/help/?utm_source=tests", configuration.FormatUrl(configuration.UnresolvedUrl));
         }
 
         [Fact]
