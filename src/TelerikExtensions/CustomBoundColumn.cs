@@ -39,8 +39,9 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
             }
 
             // The binding is set whichever branch built the element, so the template receives the
-            // bound member value as its content, sourced directly from the row item.
-            if (DataMemberBinding.Path != null)
+            // bound member value as its content, sourced directly from the row item. A column with
+            // no member binding gets none.
+            if (DataMemberBinding?.Path != null)
             {
                 element.SetBinding(ContentControl.ContentProperty, new Binding(DataMemberBinding.Path.Path) { Source = dataItem });
             }
@@ -64,11 +65,10 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
                 };
 
             }
-            // The binding here has the default mode for ContentProperty, so edits made inside the
-            // template reach the item only through the template's own bindings.
-            if (DataMemberBinding.Path != null)
+            // The binding here is two-way, so edits made to the content reach the item.
+            if (DataMemberBinding?.Path != null)
             {
-                element.SetBinding(ContentControl.ContentProperty, new Binding(DataMemberBinding.Path.Path) { Source = dataItem });
+                element.SetBinding(ContentControl.ContentProperty, new Binding(DataMemberBinding.Path.Path) { Source = dataItem, Mode = BindingMode.TwoWay });
             }
             return element;
         }

@@ -26,9 +26,9 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
                                   };
             }
             // Content is bound directly to the item's member path, bypassing the column's binding
-            // converter and other settings. With no path the element keeps whatever the base or
-            // template gave it.
-            if (DataMemberBinding.Path != null)
+            // converter and other settings. With no binding or path the element keeps whatever the
+            // base or template gave it.
+            if (DataMemberBinding?.Path != null)
                 returnValue.SetBinding(ContentControl.ContentProperty, new Binding(DataMemberBinding.Path.Path) { Source = dataItem });
             return returnValue;
         }
@@ -42,15 +42,15 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
             }
             else
             {
-                // Edit cells use the same scheme, with a path-only binding whose default mode
-                // decides whether edits reach the item.
+                // Edit cells use the same scheme, with a two-way binding so that edits reach the
+                // item.
                 returnValue = new ContentControl
                 {
                     ContentTemplate = this.CellEditTemplate
                 };
             }
-            if (DataMemberBinding.Path != null)
-                returnValue.SetBinding(ContentControl.ContentProperty, new Binding(DataMemberBinding.Path.Path) { Source = dataItem });
+            if (DataMemberBinding?.Path != null)
+                returnValue.SetBinding(ContentControl.ContentProperty, new Binding(DataMemberBinding.Path.Path) { Source = dataItem, Mode = BindingMode.TwoWay });
             return returnValue;
         }
     }

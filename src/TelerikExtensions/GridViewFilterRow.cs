@@ -88,18 +88,23 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
             // The header row may not exist yet at Loaded, so LayoutUpdated is watched until it
             // appears and then unsubscribed.
             var row = radGridView.ChildrenOfType<GridViewHeaderRow>().FirstOrDefault();
+            // Each Loaded, such as on returning to a tab, subscribes once: a handler left from an
+            // earlier one is removed first.
             if (row != null)
             {
                 InitializeFilters(row);
+                row.CellLoaded -= headerRow_CellLoaded;
                 row.CellLoaded += headerRow_CellLoaded;
             }
             else
             {
+                radGridView.LayoutUpdated -= radGridView_LayoutUpdated;
                 radGridView.LayoutUpdated += radGridView_LayoutUpdated;
             }
 
             // Headers are rebuilt when the grid becomes visible again; existing filter controls
             // are found by name and only rebound, not duplicated.
+            radGridView.IsVisibleChanged -= radGridView_IsVisibleChanged;
             radGridView.IsVisibleChanged += radGridView_IsVisibleChanged;
         }
         private void radGridView_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
@@ -228,7 +233,11 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
                     }
                     if (filterControlExists)
                     {
+                        // Rebinding sets the default operator, so the one the user chose is put
+                        // back.
+                        var chosenOperator = ffd.Filter1.Operator;
                         SetFilterElementBinding(column, filterControl, ffd);
+                        ffd.Filter1.Operator = chosenOperator;
                         return;
                     }
                     // The built-in filtering drop-down is hidden because the filter row replaces
@@ -378,13 +387,19 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
 
         private void TextBoxKeyDown(object s, KeyEventArgs args)
         {
-            // Only the main-row and keypad digit keys get through, so minus, decimal separators,
-            // Tab and Backspace are all swallowed in numeric filters.
+            // Only the main-row and keypad digit keys, minus and Tab get through, and the decimal
+            // separators in filters of fractional columns; other keys are swallowed.
+            var dataType = GetNonNullableType(((GridViewDataColumn)((FrameworkElement)s).ParentOfType<GridViewHeaderCell>().Column).DataType);
+            var isFractional = dataType == typeof(decimal) || dataType == typeof(double) || dataType == typeof(float);
             if (args.Key < Key.D0 || args.Key > Key.D9)
             {
                 if (args.Key < Key.NumPad0 || args.Key > Key.NumPad9)
                 {
-                    args.Handled = true;
+                    if (args.Key != Key.OemMinus && args.Key != Key.Subtract && args.Key != Key.Tab
+                        && !(isFractional && (args.Key == Key.OemComma || args.Key == Key.OemPeriod || args.Key == Key.Decimal)))
+                    {
+                        args.Handled = true;
+                    }
                 }
             }
         }
@@ -400,8 +415,9 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
             string v = TranslateBack(sm.Header.ToString());
             if (v == "NoFilter")
             {
-                // Choosing no filter clears only the value and leaves the last operator in place.
-                ffd.Filter1.Value = null;
+                // Choosing no filter unsets the value, which clears the filter, and leaves the last
+                // operator in place.
+                ffd.Filter1.Value = OperatorValueFilterDescriptorBase.UnsetValue;
             }
             else
             {
@@ -487,7 +503,8 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
                 case FilterOperator.DoesNotContain:
                     return "Не содержит";
             }
-            return "Undefined operation";
+            // Operators with no text here, such as IsNull, are shown by name.
+            return operation;
         }
 
         private string TranslateBack(string operation)
@@ -540,7 +557,8 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
             {
                 return FilterOperator.IsNotEqualTo.ToString();
             }
-            return "underfined";
+            // A name shown as is, by Translate, is already the operator name.
+            return operation;
         }
     }
 

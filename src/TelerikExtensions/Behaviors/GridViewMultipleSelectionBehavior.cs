@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Interactivity;
+using System.Windows.Threading;
 using Telerik.Windows.Controls;
 
 namespace Jalbebex.Common.WPF.TelerikExtensions.Behaviors
@@ -65,13 +66,31 @@ namespace Jalbebex.Common.WPF.TelerikExtensions.Behaviors
             base.OnAttached();
             this.AssociatedObject.SelectionChanged += AssociatedObject_SelectionChanged;
             this.AssociatedObject.DataContextChanged += AssociatedObject_DataContextChanged;
+            if (SelectedItems != null)
+            {
+                // Subscribed once, also when attached again after a detach.
+                SelectedItems.CollectionChanged -= ContextSelectedItems_CollectionChanged;
+                SelectedItems.CollectionChanged += ContextSelectedItems_CollectionChanged;
+            }
+        }
+
+        protected override void OnDetaching()
+        {
+            base.OnDetaching();
+            this.AssociatedObject.SelectionChanged -= AssociatedObject_SelectionChanged;
+            this.AssociatedObject.DataContextChanged -= AssociatedObject_DataContextChanged;
+            if (SelectedItems != null)
+            {
+                SelectedItems.CollectionChanged -= ContextSelectedItems_CollectionChanged;
+            }
         }
 
         private void AssociatedObject_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             // After a DataContext change, grid selection events stay ignored until SelectedItems
-            // is assigned again, which resets the flag.
+            // is assigned again or the bindings and layout that follow the change are done.
             _blockEvents = true;
+            this.AssociatedObject.Dispatcher.BeginInvoke(new Action(() => _blockEvents = false), DispatcherPriority.Loaded);
         }
 
         void AssociatedObject_SelectionChanged(object sender, SelectionChangeEventArgs e)

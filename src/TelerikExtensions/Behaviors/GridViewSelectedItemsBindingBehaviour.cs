@@ -31,8 +31,8 @@ namespace Jalbebex.Common.WPF.TelerikExtensions.Behaviors
             {
                 newCollection.CollectionChanged +=
                     ((GridViewSelectedItemsBindingBehaviour) target).ContextSelectedItems_CollectionChanged;
-                // PerformInitialSelection is read when SelectedItems is assigned, so only the
-                // value set before that moment matters.
+                // PerformInitialSelection is read when SelectedItems is assigned and when the
+                // behaviour is attached, so only the value set before those moments matters.
                 if (((GridViewSelectedItemsBindingBehaviour) target).PerformInitialSelection)
                 {
                     ((GridViewSelectedItemsBindingBehaviour) target).CollecitonChangedInternal();
@@ -56,6 +56,11 @@ namespace Jalbebex.Common.WPF.TelerikExtensions.Behaviors
         {
             base.OnAttached();
             AssociatedObject.SelectionChanged += AssociatedObject_SelectionChanged;
+            // A selection assigned before the behaviour was attached is copied now.
+            if (PerformInitialSelection && SelectedItems != null)
+            {
+                CollecitonChangedInternal();
+            }
         }
 
         /// <summary>
@@ -74,6 +79,11 @@ namespace Jalbebex.Common.WPF.TelerikExtensions.Behaviors
         /// </summary>
         private void CollecitonChangedInternal()
         {
+            // Not attached to a grid yet, or any more.
+            if (AssociatedObject == null)
+            {
+                return;
+            }
             UnsubscribeFromEvents();
             Transfer(SelectedItems as System.Collections.IList, this.AssociatedObject.SelectedItems);
             SubscribeToEvents();

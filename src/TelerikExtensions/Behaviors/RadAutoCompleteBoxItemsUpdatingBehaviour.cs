@@ -64,6 +64,12 @@ namespace Jalbebex.Common.WPF.TelerikExtensions.Behaviors
             AssociatedObject.KeyDown += AssociatedObject_KeyDown;
             AssociatedObject.SelectionChanged += AssociatedObject_SelectionChanged;
             AssociatedObject.GotFocus += AssociatedObject_GotFocus;
+            if (Populator != null)
+            {
+                // Subscribed once, also when attached again after a detach.
+                Populator.Populated -= radAutoCompleteBoxItemsViewModel_Populated;
+                Populator.Populated += radAutoCompleteBoxItemsViewModel_Populated;
+            }
             // Each attach creates a new timer; it runs on the dispatcher, so the tick and the
             // search it starts stay on the UI thread.
             _timer = new DispatcherTimer();
@@ -107,6 +113,10 @@ namespace Jalbebex.Common.WPF.TelerikExtensions.Behaviors
             AssociatedObject.KeyDown -= AssociatedObject_KeyDown;
             AssociatedObject.SelectionChanged -= AssociatedObject_SelectionChanged;
             AssociatedObject.GotFocus -= AssociatedObject_GotFocus;
+            if (Populator != null)
+            {
+                Populator.Populated -= radAutoCompleteBoxItemsViewModel_Populated;
+            }
             _timer.Stop();
 
         }
