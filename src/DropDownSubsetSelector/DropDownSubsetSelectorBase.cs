@@ -426,9 +426,9 @@ namespace Jalbebex.Common.WPF.DropDownSubsetSelector
             multiSelectionTree.FilteringPattern = string.Empty;
 
             // Gives keyboard focus to the first TextBox found inside the tree.
-            IInputElement focusScope = WpfHelper.FindChild<TextBox>(multiSelectionTree);
-            FocusManager.SetFocusedElement(this, focusScope);
-            Keyboard.Focus(focusScope);
+            IInputElement textBoxToFocus = WpfHelper.FindChild<TextBox>(multiSelectionTree);
+            FocusManager.SetFocusedElement(this, textBoxToFocus);
+            Keyboard.Focus(textBoxToFocus);
         }
 
         /// <summary>

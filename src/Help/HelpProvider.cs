@@ -49,12 +49,12 @@ namespace Jalbebex.Common.WPF.Help
         private static void Executed(object sender, ExecutedRoutedEventArgs args)
         {
             var path = new List<string>();
-            var executedSourceDataContext = args.OriginalSource as DependencyObject;
+            var currentTreeElement = args.OriginalSource as DependencyObject;
 
             string lastDataContextName = null;
-            while (executedSourceDataContext != null)
+            while (currentTreeElement != null)
             {
-                var element = executedSourceDataContext as FrameworkElement;
+                var element = currentTreeElement as FrameworkElement;
                 if (element != null && element.DataContext != null)
                 {
                     var name = element.DataContext.GetType().Name;
@@ -81,9 +81,9 @@ namespace Jalbebex.Common.WPF.Help
                 // The walk goes up the visual tree, so the path is built innermost first. A content
                 // element, such as a Hyperlink in text, has no visual parent and goes up its
                 // logical tree.
-                executedSourceDataContext = executedSourceDataContext is Visual || executedSourceDataContext is System.Windows.Media.Media3D.Visual3D
-                    ? VisualTreeHelper.GetParent(executedSourceDataContext)
-                    : LogicalTreeHelper.GetParent(executedSourceDataContext);
+                currentTreeElement = currentTreeElement is Visual || currentTreeElement is System.Windows.Media.Media3D.Visual3D
+                    ? VisualTreeHelper.GetParent(currentTreeElement)
+                    : LogicalTreeHelper.GetParent(currentTreeElement);
             }
 
             // The last entry is the outermost context, and it is dropped before the list is

@@ -55,9 +55,9 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
             NotifyCollectionChangedEventHandler handler = (sender, args) => collection_CollectionChanged(o, args);
             o.SetValue(CollectionHandlerProperty, handler);
             notify.CollectionChanged += handler;
-            foreach (var columnDefinition in notify)
+            foreach (var groupDefinition in notify)
             {
-                gdc.GroupDescriptors.Add(BuildGroupDescriptor(columnDefinition));
+                gdc.GroupDescriptors.Add(BuildGroupDescriptor(groupDefinition));
             }
         }
 
@@ -75,13 +75,13 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    foreach (GroupDefinition columnDefinition in e.NewItems)
+                    foreach (GroupDefinition groupDefinition in e.NewItems)
                     {
-                        gdc.GroupDescriptors.Add(BuildGroupDescriptor(columnDefinition));
+                        gdc.GroupDescriptors.Add(BuildGroupDescriptor(groupDefinition));
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    foreach (GroupDefinition columnDefinition in e.OldItems)
+                    foreach (GroupDefinition groupDefinition in e.OldItems)
                     {
                         // Descriptors are matched by Member. Only the first match is removed for
                         // each definition. The break leaves the enumeration before the collection
@@ -90,7 +90,7 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
                             var descriptor in
                                 gdc.GroupDescriptors.OfType<GroupDescriptor>())
                         {
-                            if (descriptor.Member == columnDefinition.Member)
+                            if (descriptor.Member == groupDefinition.Member)
                             {
                                 gdc.GroupDescriptors.Remove(descriptor);
                                 break;
