@@ -21,7 +21,7 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
             {
                 // Only realized children are visited; a row scrolled out of a virtualized panel is
                 // not found and null comes back.
-                foreach (var child in (UIElementCollection)panel.Children)
+                foreach (var child in panel.Children)
                 {
                     var childGroup = child as GridViewGroupRow;
                     var childRow = child as GridViewRow;
@@ -35,7 +35,7 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
                         // values does not match.
                         if (childRow.Item == dataItem)
                         {
-                            returnCandidate = child as RadRowItem;
+                            returnCandidate = childRow;
                         }
                     }
                     if (returnCandidate != null)

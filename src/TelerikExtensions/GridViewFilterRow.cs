@@ -409,7 +409,7 @@ namespace Jalbebex.Common.WPF.TelerikExtensions
             RadMenuItem sm = (RadMenuItem)sender;
             // Walks item, parent item, menu, header cell to reach the column's filter; this
             // depends on exactly the menu nesting built above.
-            var ffd = ((GridViewDataColumn)((GridViewHeaderCell)((RadMenu)((RadMenuItem)((RadMenuItem)sender).Parent).Parent).ParentOfType<GridViewHeaderCell>()).Column).ColumnFilterDescriptor.FieldFilter;
+            var ffd = ((GridViewDataColumn)((RadMenu)((RadMenuItem)sm.Parent).Parent).ParentOfType<GridViewHeaderCell>().Column).ColumnFilterDescriptor.FieldFilter;
             // The Russian header text is mapped back to the operator name, so Translate and
             // TranslateBack must stay in step.
             string v = TranslateBack(sm.Header.ToString());

@@ -38,7 +38,7 @@ namespace Jalbebex.Common.WPF.TelerikExtensions.Behaviors
             behaviour._blockEvents = false;
             if (newCollection != null)
             {
-                newCollection.CollectionChanged += ((GridViewMultipleSelectionBehavior)Target).ContextSelectedItems_CollectionChanged;
+                newCollection.CollectionChanged += behaviour.ContextSelectedItems_CollectionChanged;
                 try
                 {
                     behaviour._blockEvents = true;

@@ -109,7 +109,7 @@ namespace Jalbebex.Common.WPF.TelerikExtensions.Behaviors
         protected override void OnDetaching()
         {
             base.OnDetaching();
-            ((RadAutoCompleteBox)AssociatedObject).SearchTextChanged -= AssociatedObject_SearchTextChanged;
+            AssociatedObject.SearchTextChanged -= AssociatedObject_SearchTextChanged;
             AssociatedObject.KeyDown -= AssociatedObject_KeyDown;
             AssociatedObject.SelectionChanged -= AssociatedObject_SelectionChanged;
             AssociatedObject.GotFocus -= AssociatedObject_GotFocus;
